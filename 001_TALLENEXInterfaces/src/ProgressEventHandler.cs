@@ -1,0 +1,7 @@
+namespace TALLENEX.Interfaces
+{
+    /// <summary>
+    /// Raised by add-ons to report a progress percentage.
+    /// </summary>
+    public delegate void ProgressEventHandler(object sender, OutputProgressEventArgs e);
+}
