@@ -100,10 +100,7 @@ namespace TALLENEX.StruCam
                         int index = strTemp.IndexOf(this.mLineEndCharacter);
                         if (index >= 0)
                         {
-                            // Substring(0, index - 1) also drops the character just before the
-                            // line end character; if the line end is the first character, the
-                            // length is -1 and this throws.
-                            strValue = strTemp.Substring(0, index - 1);
+                            strValue = strTemp.Substring(0, index);
                         }
                         else
                         {
