@@ -15,7 +15,7 @@ namespace TALLENEX.Tests
 
         private static Hole NewHole(Piece piece, Face face, double x, double y, double diameter = 10)
         {
-            return new Hole(piece) { Face = face, X = x, Y = y, Diameter = diameter };
+            return new Hole(piece) { Face = face, X = x, Y = y, Diameter = diameter, HoleCode = 'R' };
         }
 
         private static Hole NewSlot(Piece piece, double x, double y, double slotLength, double slotAngle)
@@ -31,7 +31,7 @@ namespace TALLENEX.Tests
         public void DescribesAHoleAndItsSlot()
         {
             Hole slot = NewSlot(new Piece(), 50, 30, 20, 90);
-            Hole popMark = new Hole(new Piece()) { ToolType = ToolType.PopMark };
+            Hole popMark = new Hole(new Piece()) { ToolType = ToolType.PopMark, HoleCode = 'R', Face = Face.TopFlange };
             Hole stamp = new Hole(new Piece()) { ToolType = ToolType.Stamp };
 
             Assert.Equal(50, slot.SlotX, 9);
@@ -42,7 +42,10 @@ namespace TALLENEX.Tests
             Assert.True(stamp.IsStamp);
             Assert.False(slot.Valid(false));
             Assert.True(slot.Valid(true, "R"));
+            Assert.False(slot.Valid(true, "SC"));
             Assert.True(popMark.Valid(false, "R", "T"));
+            Assert.False(popMark.Valid(false, "R", "BFR"));
+            Assert.False(new Hole(new Piece()) { HoleCode = 'R' }.Valid(true));
             Assert.True(Hole.IsFaceValid(Face.Web, "F"));
             Assert.False(Hole.IsFaceValid(Face.TopFlange, "BFR"));
             Assert.False(Hole.IsFaceValid(Face.Undefined, "TBFR"));
@@ -55,7 +58,8 @@ namespace TALLENEX.Tests
         {
             Hole squareSlot = NewSlot(new Piece(), 0, 0, 20, 0);
             squareSlot.ToolType = ToolType.Countersunk;
-            Hole virtualHole = new Hole(new Piece()) { IsVirtual = true };
+            Hole virtualHole = NewHole(new Piece(), Face.Web, 0, 0);
+            virtualHole.IsVirtual = true;
 
             Assert.Equal(20, squareSlot.TotalSlotLength);
             Assert.False(virtualHole.Valid(false));
@@ -193,7 +197,10 @@ namespace TALLENEX.Tests
             Assert.Equal(7, end.SlotId);
 
             ends.ConvertSlotsToTwoHoles();
-            Assert.All(ends, hole => Assert.True(hole.IsVirtual));
+            Assert.True(ends[0].IsVirtual);
+            Assert.False(ends[1].IsVirtual);
+            ends.RemoveVirtualHoles();
+            Assert.Equal(5, ends.Single().X);
         }
     }
 }

@@ -469,8 +469,7 @@ namespace TALLENEX.StruCam
         public bool Valid(bool bIncludedSlots)
         {
             bool bReturnValue;
-            // These default code strings are passed on, but the three-argument overload looks only
-            // at the slot and virtual flags.
+            // Any hole code of R, S or C on any of the four faces is valid.
             const string VALIDHOLES = "RSC";
             const string VALIDFACES = "TBFR";
             bReturnValue = this.Valid(bIncludedSlots, VALIDHOLES, VALIDFACES);
@@ -500,8 +499,9 @@ namespace TALLENEX.StruCam
         /// <returns></returns>
         public bool Valid(bool bIncludedSlots, string strHoles, string strFaces)
         {
-            // A hole passes unless slots are excluded and it is a slot or a virtual hole.
-            bool bReturnValue = true;
+            // A hole passes when its hole code and face are in the lists, unless slots are excluded
+            // and it is a slot or a virtual hole.
+            bool bReturnValue = IsToolValid(this.HoleCode, strHoles) && IsFaceValid(this.Face, strFaces);
             if (!bIncludedSlots)
             {
                 if (this.IsSlot || this.IsVirtual)
@@ -854,14 +854,14 @@ namespace TALLENEX.StruCam
         }
 
         /// <summary>
-        /// Marks every hole in the list as virtual
+        /// Marks every slot in the list as virtual
         /// </summary>
         public void ConvertSlotsToTwoHoles()
         {
 
             foreach (Hole currentHole in this)
             {
-                if (!currentHole.IsVirtual)
+                if (currentHole.IsSlot && !currentHole.IsVirtual)
                 {
                     currentHole.IsVirtual = true;
                 }
