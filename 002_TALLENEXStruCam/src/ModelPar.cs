@@ -141,10 +141,10 @@ namespace TALLENEX.StruCam
             }
 
             string strImpPrecision = this.mModelParData.GetParameterValue("%IMPREC");
-            // When "%IMPREC" is missing, the value is empty and IndexOf gives -1, so Substring
-            // starts at the length and yields an empty string that fails to parse.
+            // The precision follows the '/', or is the whole value when there is none; when
+            // "%IMPREC" is missing, the value is empty and fails to parse.
             int index = strImpPrecision.IndexOf('/');
-            string strImp = strImpPrecision.Substring(strImpPrecision.Length - index - 1);
+            string strImp = strImpPrecision.Substring(index + 1);
             int iImp;
             bool success = Int32.TryParse(strImp, System.Globalization.NumberStyles.Any, CultureInfo.InvariantCulture, out iImp);
             if (success)
