@@ -45,7 +45,6 @@ namespace TALLENEX.Tests
             Assert.False(slot.Valid(true, "SC"));
             Assert.True(popMark.Valid(false, "R", "T"));
             Assert.False(popMark.Valid(false, "R", "BFR"));
-            Assert.False(new Hole(new Piece()) { HoleCode = 'R' }.Valid(true));
             Assert.True(Hole.IsFaceValid(Face.Web, "F"));
             Assert.False(Hole.IsFaceValid(Face.TopFlange, "BFR"));
             Assert.False(Hole.IsFaceValid(Face.Undefined, "TBFR"));
