@@ -281,10 +281,9 @@ namespace TALLENEX.StruCam
             // centre at (X, Y).
             get
             {
-                // The constant is pi/180, so SlotAngle is in degrees; an angle of 90 with
-                // SlotLength 20 gives SlotX equal to X and SlotY equal to Y + 20.
-                double slotXX = this.X + this.SlotLength * Math.Cos(this.SlotAngle * 0.017453292519943295);
-                return slotXX;
+                // SlotAngle is in degrees; an angle of 90 with SlotLength 20 gives SlotX equal to X
+                // and SlotY equal to Y + 20.
+                return this.X + this.SlotLength * Math.Cos(this.SlotAngle * (Math.PI / 180.0));
             }
         }
 
@@ -292,8 +291,7 @@ namespace TALLENEX.StruCam
         {
             get
             {
-                double slotYY = this.Y + this.SlotLength * Math.Sin(this.SlotAngle * 0.017453292519943295);
-                return slotYY;
+                return this.Y + this.SlotLength * Math.Sin(this.SlotAngle * (Math.PI / 180.0));
             }
         }
 
@@ -468,12 +466,10 @@ namespace TALLENEX.StruCam
         /// <returns>is it valiid</returns>
         public bool Valid(bool bIncludedSlots)
         {
-            bool bReturnValue;
             // Any hole code of R, S or C on any of the four faces is valid.
             const string VALIDHOLES = "RSC";
             const string VALIDFACES = "TBFR";
-            bReturnValue = this.Valid(bIncludedSlots, VALIDHOLES, VALIDFACES);
-            return bReturnValue;
+            return this.Valid(bIncludedSlots, VALIDHOLES, VALIDFACES);
         }
 
         /// <summary>
@@ -484,10 +480,8 @@ namespace TALLENEX.StruCam
         /// <returns>is it valid</returns>
         public bool Valid(bool bIncludedSlots, string strHoles)
         {
-            bool bReturnValue;
             const string VALIDDEFAULTFACES = "TBFR";
-            bReturnValue = this.Valid(bIncludedSlots, strHoles, VALIDDEFAULTFACES);
-            return bReturnValue;
+            return this.Valid(bIncludedSlots, strHoles, VALIDDEFAULTFACES);
         }
 
         /// <summary>
@@ -639,37 +633,35 @@ namespace TALLENEX.StruCam
         {
             get
             {
-                String sTmptViewFaceCode = Utility.Utility.GetViewFace(Face);
+                String sViewFaceCode = Utility.Utility.GetViewFace(Face);
 
-                String sTFrontViewFaceCode = mPiece.CurrentFrontViewFace;
-
-                String sGCodeViewFaceCode = sTmptViewFaceCode.FaceToView(this.mPiece.CurrentTopViewFace, this.mPiece.CurrentFrontViewFace);
-                Face WorldHoleFaceCode = Face.Undefined;
-                if (sGCodeViewFaceCode == "T")
+                String sFrontViewFaceCode = sViewFaceCode.FaceToView(this.mPiece.CurrentTopViewFace, this.mPiece.CurrentFrontViewFace);
+                Face worldHoleFaceCode = Face.Undefined;
+                if (sFrontViewFaceCode == "T")
                 {
-                    WorldHoleFaceCode = Face.Web;
+                    worldHoleFaceCode = Face.Web;
                 }
-                else if (sGCodeViewFaceCode == "B")
+                else if (sFrontViewFaceCode == "B")
                 {
                     if (this.ToolType != ToolType.Countersunk)
                     {
-                        WorldHoleFaceCode = Face.Web;
+                        worldHoleFaceCode = Face.Web;
                     }
                     else
                     {
-                        WorldHoleFaceCode = Face.RearWeb;
+                        worldHoleFaceCode = Face.RearWeb;
 
                     }
                 }
-                else if (sGCodeViewFaceCode == "F")
+                else if (sFrontViewFaceCode == "F")
                 {
-                    WorldHoleFaceCode = Face.TopFlange;
+                    worldHoleFaceCode = Face.TopFlange;
                 }
-                else if (sGCodeViewFaceCode == "R")
+                else if (sFrontViewFaceCode == "R")
                 {
-                    WorldHoleFaceCode = Face.BottomFlange;
+                    worldHoleFaceCode = Face.BottomFlange;
                 }
-                return WorldHoleFaceCode;
+                return worldHoleFaceCode;
             }
         }
 
@@ -691,9 +683,9 @@ namespace TALLENEX.StruCam
         {
             get
             {
-                String sTmptViewFaceCode = Utility.Utility.GetViewFace(Face);
+                String sViewFaceCode = Utility.Utility.GetViewFace(Face);
 
-                String sFrontViewFaceCode = sTmptViewFaceCode.FaceToView(this.mPiece.CurrentTopViewFace, this.mPiece.CurrentFrontViewFace);
+                String sFrontViewFaceCode = sViewFaceCode.FaceToView(this.mPiece.CurrentTopViewFace, this.mPiece.CurrentFrontViewFace);
                 Face worldFace = Face.Web;
                 switch (sFrontViewFaceCode)
                 {
@@ -967,10 +959,6 @@ namespace TALLENEX.StruCam
 
 
 
-            List<Hole> holesToBeAdded = new List<Hole>();
-
-            int numberOfVirtualHoles = virtualHoles.Count();
-
             int numberOfSlots = slots.Count();
 
 
@@ -982,7 +970,7 @@ namespace TALLENEX.StruCam
                 foreach (Hole currentSlot in slots)
                 {
                     double angleRadians =
-                              0.017453292519943295 * currentSlot.SlotAngle;
+                              (Math.PI / 180.0) * currentSlot.SlotAngle;
 
 
                     double slotX = currentSlot.X + currentSlot.SlotLength * Math.Cos(angleRadians);
