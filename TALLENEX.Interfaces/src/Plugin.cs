@@ -91,7 +91,6 @@ namespace TALLENEX.Interfaces
             {
                 Type plugInType = InternalPlugIn.GetType();
                 Assembly assembly = plugInType.Assembly;
-                string simpleName = assembly.GetName().Name;
                 if (Attribute.IsDefined(assembly, typeof(AssemblyTitleAttribute)))
                 {
                     AssemblyTitleAttribute assemblyAttributeCustom = (AssemblyTitleAttribute)Attribute.GetCustomAttribute(assembly, typeof(AssemblyTitleAttribute));
@@ -142,14 +141,14 @@ namespace TALLENEX.Interfaces
                         {
                             foreach (PluginAttribute attribute in attrList)
                             {
-                                string Text = attribute.PType;
-                                if (Text == strPlugInType)
+                                string strAttributeType = attribute.PType;
+                                if (strAttributeType == strPlugInType)
                                 {
                                     // The first matching type wins; a type that does not implement
                                     // IPlugIn gives null through "as", leaving the add-on
                                     // unloaded.
                                     InternalPlugIn = Activator.CreateInstance(t) as IPlugIn;
-                                    mPlugInAttribute = Text;
+                                    mPlugInAttribute = strAttributeType;
                                     return;
                                 }
                             }

@@ -146,7 +146,7 @@ namespace TALLENEX.StruCam
             int index = strImpPrecision.IndexOf('/');
             string strImp = strImpPrecision.Substring(index + 1);
             int iImp;
-            bool success = Int32.TryParse(strImp, System.Globalization.NumberStyles.Any, CultureInfo.InvariantCulture, out iImp);
+            bool success = Int32.TryParse(strImp, NumberStyles.Any, CultureInfo.InvariantCulture, out iImp);
             if (success)
 
                 this.ImperialPrecision = iImp;

@@ -11,7 +11,6 @@ namespace TALLENEX.StruCam
     /// </summary>
     public class ParData
     {
-        // Fields
         private bool mblnLineEndMarker;
         private char mParameterSeparator;
         private char mLineEndCharacter;
@@ -19,7 +18,6 @@ namespace TALLENEX.StruCam
         private List<string> mParameterValues;
         private string mDataSource;
 
-        // Methods
         public ParData(string fileName)
         {
             this.mParameterNames = new List<string>();
@@ -132,10 +130,10 @@ namespace TALLENEX.StruCam
                         }
 
                         // Values are trimmed but keep their case; only names are upper-cased.
-                        string strValueTrimmedAndUpCased = strTempValue.Trim();
+                        string strValueTrimmed = strTempValue.Trim();
 
                         this.mParameterNames.Add(strNameTrimmedAndUpCased);
-                        this.mParameterValues.Add(strValueTrimmedAndUpCased);
+                        this.mParameterValues.Add(strValueTrimmed);
                     }
                 }
             }
@@ -143,10 +141,7 @@ namespace TALLENEX.StruCam
 
         private static string TrimAndMakeUpper(string strOriginal)
         {
-            string strReturnValue;
-            string strValueTrimmed = strOriginal.Trim();
-            strReturnValue = strValueTrimmed.ToUpper(CultureInfo.InvariantCulture);
-            return strReturnValue;
+            return strOriginal.Trim().ToUpper(CultureInfo.InvariantCulture);
         }
 
         public string GetParameterValue(string parameter)
@@ -270,7 +265,7 @@ namespace TALLENEX.StruCam
             string strGetParameterValue = this.GetParameterValue(parameterName);
             if (!string.IsNullOrEmpty(strGetParameterValue))
                 bValueSet = Int32.TryParse(strGetParameterValue,
-                                            System.Globalization.NumberStyles.Any,
+                                            NumberStyles.Any,
                                             CultureInfo.InvariantCulture,out value);
             
             else
