@@ -969,12 +969,8 @@ namespace TALLENEX.StruCam
             {
                 foreach (Hole currentSlot in slots)
                 {
-                    double angleRadians =
-                              (Math.PI / 180.0) * currentSlot.SlotAngle;
-
-
-                    double slotX = currentSlot.X + currentSlot.SlotLength * Math.Cos(angleRadians);
-                    double slotY = currentSlot.Y + currentSlot.SlotLength * Math.Sin(angleRadians);
+                    double slotX = currentSlot.SlotX;
+                    double slotY = currentSlot.SlotY;
                     Face currentFace = currentSlot.Face;
                     bool doesHoleAlreadyExist = false;
                     foreach (Hole existingHole in virtualHoles)
