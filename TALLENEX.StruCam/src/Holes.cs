@@ -633,9 +633,7 @@ namespace TALLENEX.StruCam
         {
             get
             {
-                String sViewFaceCode = Utility.Utility.GetViewFace(Face);
-
-                String sFrontViewFaceCode = sViewFaceCode.FaceToView(this.mPiece.CurrentTopViewFace, this.mPiece.CurrentFrontViewFace);
+                String sFrontViewFaceCode = this.View;
                 Face worldHoleFaceCode = Face.Undefined;
                 if (sFrontViewFaceCode == "T")
                 {
@@ -683,9 +681,7 @@ namespace TALLENEX.StruCam
         {
             get
             {
-                String sViewFaceCode = Utility.Utility.GetViewFace(Face);
-
-                String sFrontViewFaceCode = sViewFaceCode.FaceToView(this.mPiece.CurrentTopViewFace, this.mPiece.CurrentFrontViewFace);
+                String sFrontViewFaceCode = this.View;
                 Face worldFace = Face.Web;
                 switch (sFrontViewFaceCode)
                 {
